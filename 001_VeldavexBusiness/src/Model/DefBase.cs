@@ -1,0 +1,9 @@
+namespace Veldavex.Business.Model
+{
+    public abstract class DefBase
+    {
+        protected DefBase()
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace Veldavex.Business.Model
+{
+    public class ProgramDefList : List<ProgramDef>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Veldavex.Business.Services
+{
+    public class SiteDayResponse : SiteResponse
+    {
+    }
+}

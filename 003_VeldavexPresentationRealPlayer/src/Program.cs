@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Veldavex.Presentation.RealPlayer.View;
+
+namespace Veldavex.Presentation.RealPlayer
+{
+    public static class Program
+    {
+        #region Properties
+
+        public static string ApplicationPath
+        {
+            get
+            {
+                // The native registry view is checked first, then the 32-bit view under
+                // Wow6432Node.
+                var regInstallPath = Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\Cyvedex Technology\Veldavex",
+                                                       "InstallLocation",
+                                                       null) as string;
+                if (regInstallPath == null)
+                {
+                    regInstallPath = Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\Wow6432Node\Cyvedex Technology\Veldavex",
+                                                       "InstallLocation",
+                                                       null) as string;
+                }
+                if (regInstallPath != null)
+                {
+                    return regInstallPath;
+                }
+
+                // With no registry entry, the folder of this assembly is used. CodeBase is a URI,
+                // so LocalPath turns it into a file path.
+                var uri = new Uri(Assembly.GetExecutingAssembly().CodeBase);
+                return Path.GetDirectoryName(uri.LocalPath);
+            }
+        }
+
+        #endregion
+        /// <summary>
+        /// The main entry point for the application.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new RealPlayerForm());
+        }
+    }
+}
