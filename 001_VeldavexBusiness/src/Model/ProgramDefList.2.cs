@@ -7,7 +7,7 @@ namespace Veldavex.Business.Model
     /// <summary>
     /// Result type of the day and live parsers.
     /// </summary>
-    public class ProgramDefList : List<ProgramDef>
+    public partial class ProgramDefList : List<ProgramDef>
     {
     }
 }

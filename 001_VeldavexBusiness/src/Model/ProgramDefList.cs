@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Veldavex.Business.Model
 {
-    public class ProgramDefList : List<ProgramDef>
+    public partial class ProgramDefList : List<ProgramDef>
     {
     }
 }
