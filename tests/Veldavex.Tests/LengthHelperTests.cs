@@ -17,6 +17,14 @@ namespace Veldavex.Tests
         }
 
         [Fact]
+        public void ParsesTheFormsOfItsExamples()
+        {
+            Assert.Equal(new TimeSpan(1, 31, 0), LengthHelper.Parse("1 час 31 минута"));
+            Assert.Equal(new TimeSpan(2, 2, 0), LengthHelper.Parse("2 часа 2 минуты"));
+            Assert.Equal(new TimeSpan(3, 3, 0), LengthHelper.Parse("3 час\u0061 3 минуты"));
+        }
+
+        [Fact]
         public void RejectsEmptyOddAndUnknownParts()
         {
             Assert.Throws<ArgumentNullException>(() => LengthHelper.Parse(""));

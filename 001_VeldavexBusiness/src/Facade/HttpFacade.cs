@@ -97,6 +97,7 @@ namespace Veldavex.Business.Facade
             var reader = new StreamReader(response.GetResponseStream(), Encoding.GetEncoding(1251));
 
             var data = new RawDataDef(reader.ReadToEnd());
+            response.Close();
             Logging.LogManager.Trace("Requested data retrieved. Length: " + data.RawData.Length);
 
             return data;
@@ -130,6 +131,7 @@ namespace Veldavex.Business.Facade
             var dataStream = response.GetResponseStream();
             var reader = new StreamReader(dataStream, Encoding.ASCII);
             string respString = reader.ReadToEnd();
+            response.Close();
 
             var loginResponse = new LoginResponse(sessionId, sessionHash, respString);
             loginResponse.Encoding = Encoding.GetEncoding(1251);
@@ -158,6 +160,7 @@ namespace Veldavex.Business.Facade
             var dataStream = response.GetResponseStream();
             var reader = new StreamReader(dataStream, Encoding.ASCII);
             string respString = reader.ReadToEnd();
+            response.Close();
 
             var loginResponse = new LoginResponse(sessionId, sessionHash, respString);
             loginResponse.Encoding = Encoding.GetEncoding(1251);
@@ -223,6 +226,7 @@ namespace Veldavex.Business.Facade
             // GetResponse already throws WebException on error statuses.
             loginResponse.LoggedIn = ((response as HttpWebResponse).StatusCode == HttpStatusCode.OK) &&
                                      !string.IsNullOrEmpty(loginResponse.VeldavexSessionId);
+            response.Close();
            
             return loginResponse;
         }
@@ -351,6 +355,7 @@ namespace Veldavex.Business.Facade
             var dataStream = verResp.GetResponseStream();
             var reader = new StreamReader(dataStream, Encoding.ASCII);
             var respString = reader.ReadToEnd();
+            verResp.Close();
 
             var verServer = GetVersion(respString);
 

@@ -51,6 +51,8 @@ namespace Veldavex.Business.Parser
                             break;
 
                         case MinString:
+                        case MinuteString:
+                        case PluralMinuteString:
                             int minutes = int.Parse(valuePart);
                             total = total.Add(TimeSpan.FromMinutes(minutes));
                             break;
@@ -72,5 +74,7 @@ namespace Veldavex.Business.Parser
         private const string PluralHourString = "часа";
         private const string PluralHourStringLatin = "часa"; // some strings from rtv have 'a' in latin (use Hexid to hack and note there's a difference)
         private const string MinString = "минут";
+        private const string MinuteString = "минута";
+        private const string PluralMinuteString = "минуты";
     }
 }

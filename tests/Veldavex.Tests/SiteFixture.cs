@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Veldavex.Stubs.Site;
+using Xunit;
+
+namespace Veldavex.Tests
+{
+    /// <summary>
+    /// Runs the site stand-in on a free port and sends the code's requests to it as to a proxy.
+    /// </summary>
+    public class SiteFixture : IDisposable
+    {
+        public SiteFixture()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+
+            Server = new SiteServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "site.xml"));
+            Server.Start();
+            WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", port);
+        }
+
+        public SiteServer Server { get; private set; }
+
+        public void Dispose()
+        {
+            Server.Dispose();
+        }
+    }
+
+    [CollectionDefinition("Site")]
+    public class SiteCollection : ICollectionFixture<SiteFixture>
+    {
+    }
+}
