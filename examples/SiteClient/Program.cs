@@ -6,17 +6,26 @@ using Veldavex.Business.Model;
 namespace Veldavex.Examples.SiteClient
 {
     /// <summary>
-    /// Calls the library's site jobs for a day and prints what comes back, one line a programme.
+    /// Calls the library's site jobs for a day and prints what comes back, one line a programme;
+    /// given a user name and password, it also logs in, keeps the session and checks the version.
     /// </summary>
     public static class Program
     {
         /// <summary>
-        /// SiteClient.exe &lt;yyyy-MM-dd&gt;
+        /// SiteClient.exe &lt;yyyy-MM-dd&gt; [user password]
         /// </summary>
         public static void Main(string[] args)
         {
             DateTime day = args.Length > 0 ? DateTime.ParseExact(args[0], "yyyy-MM-dd", CultureInfo.InvariantCulture) : DateTime.Today;
             SiteManager site = SiteManager.Instance;
+
+            if (args.Length > 2)
+            {
+                Console.WriteLine("Login: {0}", site.Login(args[1], args[2]));
+                site.SaveSession();
+                site.LoadSession();
+                Console.WriteLine("Session saved and loaded, authenticated: {0}", site.IsAuthenticated);
+            }
 
             Print("Day", site.GetDay(day));
             Print("News", site.GetNews(day));
@@ -24,6 +33,10 @@ namespace Veldavex.Examples.SiteClient
             Print("TV guide", site.GetTvProgram(day));
             Print("Latest", site.GetLatest(new PagingInformation(0)));
             Print("Live", site.GetLive());
+
+            Console.WriteLine("Newer version: {0}", site.CheckVersion());
+            site.Logout();
+            Console.WriteLine("Logged out, authenticated: {0}", site.IsAuthenticated);
         }
 
         private static void Print(string title, ProgramDefList programs)

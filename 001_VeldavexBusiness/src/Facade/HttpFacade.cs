@@ -243,8 +243,10 @@ namespace Veldavex.Business.Facade
             webRequest.Referer = request.Url;
             webRequest.ServicePoint.Expect100Continue = false;
 
+            var response = webRequest.GetResponse() as HttpWebResponse;
             var logoutResponse = new LogoutResponse();
-            logoutResponse.LoggedOut = true;
+            logoutResponse.LoggedOut = response.StatusCode == HttpStatusCode.OK;
+            response.Close();
 
             return logoutResponse;
         }
