@@ -3,7 +3,9 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
+using Veldavex.Presentation.RealPlayer.Controller;
 using Veldavex.Presentation.RealPlayer.View;
+using Veldavex.Presentation.RealPlayer.Model;
 
 namespace Veldavex.Presentation.RealPlayer
 {
@@ -42,12 +44,16 @@ namespace Veldavex.Presentation.RealPlayer
         /// <summary>
         /// The main entry point for the application.
         /// </summary>
+        /// <param name="args">The video URL to play.</param>
         [STAThread]
-        static void Main()
+        static void Main(string[] args)
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new RealPlayerForm());
+
+            var proxy = new RealPlayerPresenterProxy();
+            proxy.StartCommand = new PlayCommand { VideoUrl = args[0] };
+            new RealPlayerController(proxy).ShowPlayer();
         }
     }
 }

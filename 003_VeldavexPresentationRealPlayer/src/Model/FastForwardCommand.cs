@@ -1,0 +1,9 @@
+namespace Veldavex.Presentation.RealPlayer.Model
+{
+    /// <summary>
+    /// Skips forward.
+    /// </summary>
+    public class FastForwardCommand : ICommand
+    {
+    }
+}

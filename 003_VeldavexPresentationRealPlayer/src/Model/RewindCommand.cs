@@ -1,0 +1,9 @@
+namespace Veldavex.Presentation.RealPlayer.Model
+{
+    /// <summary>
+    /// Skips back.
+    /// </summary>
+    public class RewindCommand : ICommand
+    {
+    }
+}
