@@ -136,7 +136,7 @@ namespace AxRealAudioObjects
         {
             e.Graphics.Clear(Color.Black);
             string text = string.Format("{0}\nstate {1}, {2} of {3} ms", Source, _playState, _position, ClipLength);
-            TextRenderer.DrawText(e.Graphics, text, Font, ClientRectangle, Color.White);
+            e.Graphics.DrawString(text, Font, Brushes.White, ClientRectangle);
         }
     }
 }
