@@ -50,15 +50,8 @@ namespace Veldavex.Presentation.MediaCenter
             {
                 if (this.filters != value)
                 {
-                    if (this.filters != null)
-                    {
-                        this.filters.ChosenChanged -= this.Filters_ChosenChanged;
-                    }
                     this.filters = value;
-                    if (this.filters != null)
-                    {
-                        this.filters.ChosenChanged += this.Filters_ChosenChanged;
-                    }
+                    this.filters.ChosenChanged += this.Filters_ChosenChanged;
 
                     // Trigger the event handler to update any open views
                     base.FirePropertyChanged("Filters");

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Veldavex.Business.Logging;
 using Veldavex.Presentation.RealPlayer.Model;
 
 namespace Veldavex.Presentation.RealPlayer.Controller
@@ -45,7 +44,6 @@ namespace Veldavex.Presentation.RealPlayer.Controller
                     return;
                 }
             }
-            LogManager.Trace("No binding for app command " + code);
         }
     }
 }
