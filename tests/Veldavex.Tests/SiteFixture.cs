@@ -22,6 +22,9 @@ namespace Veldavex.Tests
             Server = new SiteServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "site.xml"));
             Server.Start();
             WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", port);
+            // The stand-in's certificate is trusted as the site's, as a machine would trust it.
+            ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) =>
+                certificate.GetCertHashString() == Server.Certificate.GetCertHashString();
         }
 
         public SiteServer Server { get; private set; }

@@ -118,6 +118,7 @@ namespace Veldavex.Business.Facade
             webRequest.UserAgent = "Mozilla/4.0 (compatible; MSIE 7.0; Windows NT 6.0;)";
             webRequest.Accept = "*/*";
             webRequest.Headers[HttpRequestHeader.AcceptEncoding] = "gzip, deflate";
+            webRequest.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
             webRequest.Headers[HttpRequestHeader.AcceptLanguage] = "en-us";
             WebResponse response = webRequest.GetResponse();
 
@@ -152,6 +153,7 @@ namespace Veldavex.Business.Facade
             webRequest.UserAgent = "Mozilla/4.0 (compatible; MSIE 7.0; Windows NT 6.0;)";
             webRequest.Accept = "*/*";
             webRequest.Headers[HttpRequestHeader.AcceptEncoding] = "gzip, deflate";
+            webRequest.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
             webRequest.Headers[HttpRequestHeader.AcceptLanguage] = "en-us";
             WebResponse response = webRequest.GetResponse();
 
@@ -179,16 +181,16 @@ namespace Veldavex.Business.Facade
         public static LoginResponse Login(LoginRequest request)
         {
             var webRequest = WebRequest.Create(request.Url) as HttpWebRequest;
-            // SessionId already holds "PHPSESSID=value", so it can be placed straight into the
-            // Cookie header.
-            webRequest.Headers[HttpRequestHeader.Cookie] = request.SessionId + (!string.IsNullOrEmpty(request.SessionHash) ? "; sessionhash" + request.SessionHash : string.Empty);
+            // SessionId and SessionHash already hold "name=value" pairs, so they can be placed
+            // straight into the Cookie header.
+            webRequest.Headers[HttpRequestHeader.Cookie] = request.SessionId + (!string.IsNullOrEmpty(request.SessionHash) ? "; " + request.SessionHash : string.Empty);
             webRequest.Referer = request.Url;
             webRequest.UserAgent = "Mozilla/4.0 (compatible; MSIE 7.0; Windows NT 6.0;)";
 
             webRequest.ContentType = "application/x-www-form-urlencoded";
             webRequest.Method = "POST";
             webRequest.Accept = "image/gif, image/jpeg, image/pjpeg, application/x-ms-application, application/vnd.ms-xpsdocument, application/xaml+xml, application/x-ms-xbap, application/vnd.ms-excel, application/vnd.ms-powerpoint, application/msword, application/x-silverlight, application/x-shockwave-flash, */*";
-            webRequest.Headers[HttpRequestHeader.AcceptEncoding] = "Accept-Encoding: gzip, deflate";
+            webRequest.Headers[HttpRequestHeader.AcceptEncoding] = "gzip, deflate";
             webRequest.Headers[HttpRequestHeader.AcceptLanguage] = "en-us";
             // The POST body is sent at once, without waiting for a "100 Continue" reply.
             webRequest.ServicePoint.Expect100Continue = false;
@@ -201,7 +203,7 @@ namespace Veldavex.Business.Facade
             sb.AppendFormat("&amember_login={0}", HttpUtility.UrlEncode(request.Username));
             sb.AppendFormat("&amember_pass={0}", HttpUtility.UrlEncode(request.Password));
             sb.AppendFormat("&login_attempt_id={0}", request.LoginAttemptId);
-            sb.AppendFormat("&amember_redirect_url={0}", HttpUtility.HtmlEncode(request.Url));
+            sb.AppendFormat("&amember_redirect_url={0}", HttpUtility.UrlEncode(request.Url));
 
             webRequest.AllowWriteStreamBuffering = true;
             var data = webRequest.GetRequestStream();
@@ -271,9 +273,8 @@ namespace Veldavex.Business.Facade
                 if ((string)k == "Set-Cookie")
                 {
                     var reg = new Regex(pattern);
-                    var m = reg.Match(cookies[(string)k]);
 
-                    if (m.Success)
+                    foreach (Match m in reg.Matches(cookies[(string)k]))
                     {
                         // can't process server's attempt to delete
                         // a cookie ... as it rids of our session

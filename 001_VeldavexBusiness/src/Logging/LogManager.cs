@@ -42,7 +42,7 @@ namespace Veldavex.Business.Logging
         
         public static void Debug(string message)
         {
-            WriteMessage(LoggingSource.Error, message);
+            WriteMessage(LoggingSource.Debug, message);
         }
 
         public static void Warning(string message)

@@ -118,14 +118,14 @@ namespace Veldavex.Business.Parser
             var indexNewline = description.Length;
             var parsedDescription = string.Empty;
 
-            // Steps back over the last three CRLFs, so the result is the final three lines after
-            // the last separator found.
+            // Steps back over the last three line breaks (LF or CRLF), so the result is the final
+            // three lines.
             for (int i=0; i < 3; i ++)
             {
-                indexNewline = description.Substring(0, indexNewline).LastIndexOf("\r\n");
+                indexNewline = description.Substring(0, indexNewline).LastIndexOf('\n');
             }
 
-            indexNewline += 2;
+            indexNewline += 1;
 
             parsedDescription = description.Substring(indexNewline, description.Length - indexNewline);
 
@@ -140,10 +140,10 @@ namespace Veldavex.Business.Parser
         /// <returns></returns>
         private static TimeSpan ParseLength(string value)
         {
-            // The text between the first ": " and the next CRLF is trimmed and passed to
-            // LengthHelper. A missing CRLF throws, which the caller catches.
+            // The text between the first ": " and the next line break is trimmed and passed to
+            // LengthHelper. A missing line break throws, which the caller catches.
             var startIndex = value.IndexOf(": ") + ": ".Length;
-            var endIndex = value.Substring(startIndex, value.Length - startIndex).IndexOf("\r\n");
+            var endIndex = value.Substring(startIndex, value.Length - startIndex).IndexOf('\n');
             var length = value.Substring(startIndex, endIndex);
 
             return LengthHelper.Parse(length.Trim());

@@ -11,19 +11,21 @@ namespace Veldavex.Business.Persistence
         public static void Save(string fileName, Stream stream)
         {
             string filename = Path.Combine(IsolatedStorageFolderName, fileName);
-            IsolatedStorageFile file = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly,
-                                                                    null, null);
-            file.CreateDirectory(IsolatedStorageFolderName);
-            using (IsolatedStorageFileStream isfs = new IsolatedStorageFileStream(filename, FileMode.Create, file))
+            using (IsolatedStorageFile file = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly,
+                                                                           null, null))
             {
-                using (StreamWriter writer = new StreamWriter(isfs))
+                file.CreateDirectory(IsolatedStorageFolderName);
+                using (IsolatedStorageFileStream isfs = new IsolatedStorageFileStream(filename, FileMode.Create, file))
                 {
-                    StreamReader reader = new StreamReader(stream);
-                    stream.Seek(0, SeekOrigin.Begin);
-                    string xmlData = reader.ReadToEnd();
-                    writer.Write(xmlData);
-                    writer.Flush();
-                    LogManager.Trace("Save from isolated storage " + filename);
+                    using (StreamWriter writer = new StreamWriter(isfs))
+                    {
+                        StreamReader reader = new StreamReader(stream);
+                        stream.Seek(0, SeekOrigin.Begin);
+                        string xmlData = reader.ReadToEnd();
+                        writer.Write(xmlData);
+                        writer.Flush();
+                        LogManager.Trace("Save from isolated storage " + filename);
+                    }
                 }
             }
         }
@@ -31,9 +33,8 @@ namespace Veldavex.Business.Persistence
         public static void Load(string fileName, Stream output)
         {
             string filename = Path.Combine(IsolatedStorageFolderName, fileName);
-            IsolatedStorageFile file = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly,
-                                                                    null, null);
-
+            using (IsolatedStorageFile file = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly,
+                                                                           null, null))
             using (IsolatedStorageFileStream isfs = new IsolatedStorageFileStream(filename, FileMode.Open, file))
             {
                 using (StreamReader reader = new StreamReader(isfs))

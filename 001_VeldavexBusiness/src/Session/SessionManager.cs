@@ -15,7 +15,7 @@ namespace Veldavex.Business.Session
     {
         // Urls
         private const string PreLoginUrl = @"http://www.russiantvonline.com/index.php";
-        private const string LoginUrl =  @"http://www.russiantvonline.com/amember/login.php";
+        private const string LoginUrl =  @"https://www.russiantvonline.com/amember/login.php";
         private const string LogoutUrl = @"http://www.russiantvonline.com/amember/logout.php";
 
         public static SessionManager Instance = new SessionManager();
