@@ -1,7 +1,8 @@
 // Stand-in for RealPlayer's ActiveX control, which cannot be had here. It keeps the source, the
 // play state (0 stopped, 3 playing, 4 paused), the position and the clip's length in ms, tells
-// when play, pause and stop change the state, reports a source it cannot open as an error, and
-// draws its source and state as text.
+// when play, pause and stop change the state, and draws its source and state as text. A source it
+// cannot open is reported as an error event to a host that wants errors, and otherwise shown as
+// the control's own message.
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -26,6 +27,8 @@ namespace AxRealAudioObjects
 
         private int _playState = Stopped;
         private int _position;
+        private bool _wantErrors;
+        private string _error;
 
         public event DRealAudioEvents_OnPlayStateChangeEventHandler OnPlayStateChange;
 
@@ -59,6 +62,7 @@ namespace AxRealAudioObjects
 
         public void SetWantErrors(bool wantErrors)
         {
+            _wantErrors = wantErrors;
         }
 
         public int GetPlayState()
@@ -86,9 +90,17 @@ namespace AxRealAudioObjects
         {
             ChangeState(Playing);
             Uri uri;
-            if (!Uri.TryCreate(Source, UriKind.Absolute, out uri) && OnErrorMessage != null)
+            if (!Uri.TryCreate(Source, UriKind.Absolute, out uri))
             {
-                OnErrorMessage(this, new DRealAudioEvents_OnErrorMessageEvent("Cannot open " + Source));
+                if (_wantErrors && OnErrorMessage != null)
+                {
+                    OnErrorMessage(this, new DRealAudioEvents_OnErrorMessageEvent("Cannot open " + Source));
+                }
+                else
+                {
+                    _error = "Cannot open " + Source;
+                    Invalidate();
+                }
             }
         }
 
@@ -135,7 +147,7 @@ namespace AxRealAudioObjects
         protected override void OnPaint(PaintEventArgs e)
         {
             e.Graphics.Clear(Color.Black);
-            string text = string.Format("{0}\nstate {1}, {2} of {3} ms", Source, _playState, _position, ClipLength);
+            string text = string.Format("{0}\nstate {1}, {2} of {3} ms\n{4}", Source, _playState, _position, ClipLength, _error);
             e.Graphics.DrawString(text, Font, Brushes.White, ClientRectangle);
         }
     }

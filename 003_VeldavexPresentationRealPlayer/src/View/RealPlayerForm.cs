@@ -56,7 +56,7 @@ namespace Veldavex.Presentation.RealPlayer.View
             _realPlayer.SetMaintainAspect(true);
             _realPlayer.OnPlayStateChange += _realPlayer_OnPlayStateChange;
             _realPlayer.OnErrorMessage += _realPlayer_OnErrorMessage;
-            _realPlayer.SetWantErrors(false);
+            _realPlayer.SetWantErrors(true);
             MakeVisible();
             MceController.HideMce();
         }
