@@ -64,9 +64,15 @@ namespace Veldavex.Presentation.MediaCenter
             // Runs on both install and uninstall, so old application and entry-point keys are gone
             // before the tool registers or unregisters.
             RemovePreviousRegistryKeys();
-            // Process.Start returns without waiting for the registration tool, so Install or
-            // Uninstall continues while it may still be running, and its exit code is not read.
-            System.Diagnostics.Process.Start(mceRegExe, args);
+            // Install or Uninstall waits for the registration tool, and fails if the tool does.
+            using (Process process = System.Diagnostics.Process.Start(mceRegExe, args))
+            {
+                process.WaitForExit();
+                if (process.ExitCode != 0)
+                {
+                    throw new InstallException(string.Format("{0} {1} exited with code {2}.", mceRegExe, args, process.ExitCode));
+                }
+            }
         }
 
 

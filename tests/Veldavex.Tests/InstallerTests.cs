@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Microsoft.Win32;
 using Veldavex.Presentation.MediaCenter;
 using Xunit;
@@ -21,16 +20,7 @@ namespace Veldavex.Tests
 
         private static bool Registered(bool expected)
         {
-            // RegisterMCEApp runs on its own; wait for it.
-            for (int i = 0; i < 100; i++)
-            {
-                if (Keys.All(key => (Registry.LocalMachine.OpenSubKey(key) != null) == expected))
-                {
-                    return true;
-                }
-                Thread.Sleep(100);
-            }
-            return false;
+            return Keys.All(key => (Registry.LocalMachine.OpenSubKey(key) != null) == expected);
         }
 
         [Fact]
