@@ -1,8 +1,7 @@
 // Stand-in for RealPlayer's ActiveX control, which cannot be had here. It keeps the source, the
 // play state (0 stopped, 3 playing, 4 paused), the position and the clip's length in ms, tells
-// when play, pause and stop change the state, and draws its source and state as text. A source it
-// cannot open is reported as an error event to a host that wants errors, and otherwise shown as
-// the control's own message.
+// when play, pause and stop change the state, reports a source it cannot open as an error to a
+// host that wants errors, and draws its source and state as text.
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -28,7 +27,6 @@ namespace AxRealAudioObjects
         private int _playState = Stopped;
         private int _position;
         private bool _wantErrors;
-        private string _error;
 
         public event DRealAudioEvents_OnPlayStateChangeEventHandler OnPlayStateChange;
 
@@ -90,17 +88,9 @@ namespace AxRealAudioObjects
         {
             ChangeState(Playing);
             Uri uri;
-            if (!Uri.TryCreate(Source, UriKind.Absolute, out uri))
+            if (!Uri.TryCreate(Source, UriKind.Absolute, out uri) && _wantErrors && OnErrorMessage != null)
             {
-                if (_wantErrors && OnErrorMessage != null)
-                {
-                    OnErrorMessage(this, new DRealAudioEvents_OnErrorMessageEvent("Cannot open " + Source));
-                }
-                else
-                {
-                    _error = "Cannot open " + Source;
-                    Invalidate();
-                }
+                OnErrorMessage(this, new DRealAudioEvents_OnErrorMessageEvent("Cannot open " + Source));
             }
         }
 
@@ -147,7 +137,7 @@ namespace AxRealAudioObjects
         protected override void OnPaint(PaintEventArgs e)
         {
             e.Graphics.Clear(Color.Black);
-            string text = string.Format("{0}\nstate {1}, {2} of {3} ms\n{4}", Source, _playState, _position, ClipLength, _error);
+            string text = string.Format("{0}\nstate {1}, {2} of {3} ms", Source, _playState, _position, ClipLength);
             e.Graphics.DrawString(text, Font, Brushes.White, ClientRectangle);
         }
     }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using Veldavex.Stubs.Site;
 using Xunit;
 
@@ -14,10 +13,7 @@ namespace Veldavex.Tests
     {
         public SiteFixture()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = SiteServer.FreePort();
 
             Server = new SiteServer(port, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "site.xml"));
             Server.Start();
