@@ -17,13 +17,13 @@ namespace Veldavex.Business.Parser
         /// Pattern of the form parameter which
         /// contains the id of the login attempt
         /// </summary>
-        private const string LoginTimestampPattern = "name=\"(?<name>login_attempt_id)\"[\\s]+value=\"(?<value>[^/\"]+)";
+        private const string LoginAttemptIdPattern = "name=\"(?<name>login_attempt_id)\"[\\s]+value=\"(?<value>[^/\"]+)";
 
         /// <summary>
         /// Pattern of the form parameter which
         /// holds time of the login
         /// </summary>
-        private const string LoginAttemptIdPattern = "name=\"(?<name>amember_login_timestamp)\"[\\s]+value=\"(?<value>[^/\"]+)";
+        private const string LoginTimestampPattern = "name=\"(?<name>amember_login_timestamp)\"[\\s]+value=\"(?<value>[^/\"]+)";
 
         /// <summary>
         /// Reads the login page
@@ -43,8 +43,8 @@ namespace Veldavex.Business.Parser
             // Both patterns run in one pass, so the resulting XML holds one element per matched
             // hidden field under "data".
             var patterns = new List<string>();
-            patterns.Add(LoginTimestampPattern);
             patterns.Add(LoginAttemptIdPattern);
+            patterns.Add(LoginTimestampPattern);
             var xml = transformManager.RegexTransform(data, patterns);  // returns Xml with name and value nodes as all matches
             Postprocessor(xml);
 
