@@ -117,12 +117,12 @@ namespace Veldavex.Business.Transforms
 
                 foreach (string pattern in patterns)
                 {
-                    Regex livePattern = new Regex(pattern);
-                    Match liveMatch = livePattern.Match(input.RawData);
-                    if (liveMatch.Success)
+                    Regex regex = new Regex(pattern);
+                    Match match = regex.Match(input.RawData);
+                    if (match.Success)
                     {
-                        var node = doc.CreateNode(XmlNodeType.Element, liveMatch.Groups["name"].Value, string.Empty);
-                        node.InnerText = liveMatch.Groups["value"].Value;
+                        var node = doc.CreateNode(XmlNodeType.Element, match.Groups["name"].Value, string.Empty);
+                        node.InnerText = match.Groups["value"].Value;
                         data.AppendChild(node);
                     }
                 }
