@@ -11,7 +11,7 @@ namespace Veldavex.Business.Persistence
     public class PersistanceManager
     {
         private const string VeldavexMomentoName = "VeldavexMomento";
-        private const string VeldavexMomemtoExtension = "xml";
+        private const string VeldavexMomentoExtension = "xml";
 
         public static readonly PersistanceManager Instance = new PersistanceManager();
 
@@ -70,11 +70,11 @@ namespace Veldavex.Business.Persistence
             {
                 using (StreamWriter writer = new StreamWriter(stream))
                 {
-                    XmlSerializer mXSerializer = new XmlSerializer(data.GetType());
-                    mXSerializer.Serialize(writer, data);
+                    XmlSerializer serializer = new XmlSerializer(data.GetType());
+                    serializer.Serialize(writer, data);
                     
-                    string mememoName = GetMementoName(data.GetType().Name);
-                    IsolatedStorageHelper.Save(mememoName, stream);
+                    string mementoName = GetMementoName(data.GetType().Name);
+                    IsolatedStorageHelper.Save(mementoName, stream);
                 }
             }
         }
@@ -83,17 +83,17 @@ namespace Veldavex.Business.Persistence
         {
             using (MemoryStream stream = new MemoryStream())
             {
-                string mememoName = GetMementoName(dataType.Name);
-                IsolatedStorageHelper.Load(mememoName, stream);
+                string mementoName = GetMementoName(dataType.Name);
+                IsolatedStorageHelper.Load(mementoName, stream);
 
-                XmlSerializer mXSerializer = new XmlSerializer(dataType);
-                return mXSerializer.Deserialize(stream);
+                XmlSerializer serializer = new XmlSerializer(dataType);
+                return serializer.Deserialize(stream);
             }
         }
 
         private static string GetMementoName(string suffix)
         {
-            return string.Format("{0}${1}.{2}", VeldavexMomentoName, suffix, VeldavexMomemtoExtension);
+            return string.Format("{0}${1}.{2}", VeldavexMomentoName, suffix, VeldavexMomentoExtension);
         }
     }
 }
