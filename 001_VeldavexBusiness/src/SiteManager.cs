@@ -121,8 +121,8 @@ namespace Veldavex.Business
         public ProgramDefList GetNews(DateTime day)
         {
             // The id is "D" followed by the day as yyyyMMdd.
-            string p1 = String.Format("{0}?id=D{1:yyyyMMdd}", SiteNewsUrl, day);
-            SiteDayRequest request = new SiteDayRequest(day, p1);
+            string url = String.Format("{0}?id=D{1:yyyyMMdd}", SiteNewsUrl, day);
+            SiteDayRequest request = new SiteDayRequest(day, url);
 
             SiteDayResponse result = HttpFacade.GetData(request);
 
@@ -139,8 +139,7 @@ namespace Veldavex.Business
         {
             // No id is sent, so the site's default news page is requested and tagged with today's
             // date.
-            string p1 = SiteNewsUrl;
-            SiteDayRequest request = new SiteDayRequest(DateTime.Now.Date, p1);
+            SiteDayRequest request = new SiteDayRequest(DateTime.Now.Date, SiteNewsUrl);
 
             SiteDayResponse result = HttpFacade.GetData(request);
 
@@ -156,8 +155,8 @@ namespace Veldavex.Business
         /// </summary>
         public ProgramDefList GetDay(DateTime day)
         {
-            string p1 = String.Format("{0}?id=D{1:yyyyMMdd}", SiteDayUrl, day);
-            SiteDayRequest request = new SiteDayRequest(day, p1);
+            string url = String.Format("{0}?id=D{1:yyyyMMdd}", SiteDayUrl, day);
+            SiteDayRequest request = new SiteDayRequest(day, url);
 
             SiteDayResponse result = HttpFacade.GetData(request);
 
@@ -172,8 +171,8 @@ namespace Veldavex.Business
         /// </summary>
         public ProgramDefList GetTvProgram(DateTime day)
         {
-            string p1 = String.Format("{0}?id=D{1:yyyyMMdd}", SiteTvProgUrl, day);
-            SiteDayRequest request = new SiteDayRequest(day, p1);
+            string url = String.Format("{0}?id=D{1:yyyyMMdd}", SiteTvProgUrl, day);
+            SiteDayRequest request = new SiteDayRequest(day, url);
 
             SiteDayResponse result = HttpFacade.GetData(request);
 
