@@ -268,13 +268,13 @@ namespace Veldavex.Business.Facade
 
             // Only Set-Cookie headers are searched. The first match whose value is not "deleted"
             // wins.
-            foreach (var k in cookies.Keys)
+            foreach (string k in cookies.Keys)
             {
-                if ((string)k == "Set-Cookie")
+                if (k == "Set-Cookie")
                 {
                     var reg = new Regex(pattern);
 
-                    foreach (Match m in reg.Matches(cookies[(string)k]))
+                    foreach (Match m in reg.Matches(cookies[k]))
                     {
                         // can't process server's attempt to delete
                         // a cookie ... as it rids of our session
