@@ -1,8 +1,13 @@
 using System.Collections.Generic;
 
+using Veldavex.Business.Logging;
+
 namespace Veldavex.Business.Model
 {
-    public partial class ProgramDefList : List<ProgramDef>
+    /// <summary>
+    /// Result type of the day and live parsers.
+    /// </summary>
+    public class ProgramDefList : List<ProgramDef>
     {
     }
 }
