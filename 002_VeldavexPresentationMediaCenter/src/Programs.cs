@@ -119,7 +119,6 @@ namespace Veldavex.Presentation.MediaCenter
 
             page.ActiveFilterChanged += delegate(object sender, EventArgs e)
             {
-                ProgramPage innerPage = (ProgramPage)sender;
                 Filter filter = (Filter)page.Filters.Chosen;
                 FilterContent(page, filter.FilterId);
             };
