@@ -23,7 +23,7 @@ namespace Veldavex.Presentation.RealPlayer.View
         }
 
         /// <summary>
-        /// Only honoured while full screen; see ToogleZoomMode.
+        /// Only honoured while full screen; see ToggleZoomMode.
         /// </summary>
         private enum ZoomMode
         {
@@ -122,7 +122,7 @@ namespace Veldavex.Presentation.RealPlayer.View
             _isFullScreen = false;
         }
 
-        private void ToogleZoomMode()
+        private void ToggleZoomMode()
         {
             // Zoom is ignored in a normal-size window. Each call flips between the two modes.
             if (_isFullScreen)
@@ -164,19 +164,19 @@ namespace Veldavex.Presentation.RealPlayer.View
 
         private void MakeVisible()
         {
-            uint wid;
-            // Both results are thread ids. Our window's thread is attached to the foreground
-            // thread's input so that BringWindowToTop and SetActiveWindow may take focus. It is
-            // detached right after. A thread cannot be attached to itself, hence the check.
-            uint pid = NativeMethods.GetWindowThreadProcessId(NativeMethods.GetForegroundWindow(), out wid);
-            uint gid = NativeMethods.GetWindowThreadProcessId(Handle, out wid);
-            if (pid != gid)
+            uint processId;
+            // Our window's thread is attached to the foreground thread's input so that
+            // BringWindowToTop and SetActiveWindow may take focus. It is detached right after. A
+            // thread cannot be attached to itself, hence the check.
+            uint foregroundThreadId = NativeMethods.GetWindowThreadProcessId(NativeMethods.GetForegroundWindow(), out processId);
+            uint threadId = NativeMethods.GetWindowThreadProcessId(Handle, out processId);
+            if (foregroundThreadId != threadId)
             {
-                NativeMethods.AttachThreadInput(pid, gid, true);
+                NativeMethods.AttachThreadInput(foregroundThreadId, threadId, true);
                 int hwnd = Handle.ToInt32();
                 NativeMethods.BringWindowToTop(hwnd);
                 NativeMethods.SetActiveWindow(hwnd);
-                NativeMethods.AttachThreadInput(pid, gid, false);
+                NativeMethods.AttachThreadInput(foregroundThreadId, threadId, false);
             }
         }
 
@@ -195,7 +195,7 @@ namespace Veldavex.Presentation.RealPlayer.View
                 switch (playState)
                 {
                     case PlayState.Playing:
-                        ToogleZoomMode();
+                        ToggleZoomMode();
                         break;
                     default:
                         SetRealPlayerUrl(playCommand.VideoUrl);
